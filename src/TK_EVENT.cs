@@ -1,0 +1,15 @@
+// The events that a tank tells its CallBackFunction of.
+public enum TK_EVENT
+{
+	OnHello,
+	OnCollision,
+	OnReadyToFire,
+	OnOutOfGas,
+	OnMoveDone,
+	OnHit,
+	OnOutOfAmmo,
+	OnGetItem,
+	OnDetectTank,
+	OnDetectItem,
+	OnBye
+}
