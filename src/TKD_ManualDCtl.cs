@@ -332,7 +332,7 @@ public class TKD_ManualDCtl : MonoBehaviour
         else
         {
             msgIdx = 0;
-            msgRingBuffer[msgIdx] = msg;
+            msgRingBuffer[msgIdx++] = msg;
         }
 
         int i;

@@ -308,7 +308,7 @@ public class TKD_NavMeshDemo : MonoBehaviour
 		else
 		{
 			msgIdx = 0;
-			msgRingBuffer[msgIdx] = msg;
+			msgRingBuffer[msgIdx++] = msg;
 		}
 		
 		int i;
