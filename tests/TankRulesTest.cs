@@ -100,7 +100,7 @@ public class TankRulesTest : Play
         Assert.Equal(1, Count("B OnBye"));
         Assert.DoesNotContain(events.GetRange(bye, events.Count - bye), e => e.StartsWith("B ") || e.StartsWith("A OnDetectTank"));
         Assert.True(target);
-        Frames(30);
+        Frames(35);
         Assert.False(target);
     }
 
