@@ -54,7 +54,7 @@ namespace UnityEngine
         // One frame: Start where it is due, Update, LateUpdate, the destroys, OnGUI, then a new level.
         public static void Step()
         {
-            Time.time = ++frames * Time.deltaTime;
+            Time.time = (float)(++frames * 0.02);
             bool more = true;
             while (more)
             {

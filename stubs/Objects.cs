@@ -112,7 +112,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform { get { return gameObject.transform; } }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
     }
 
