@@ -124,18 +124,16 @@ namespace UnityEngine
         }
     }
 
+    // No layout and no renderer: a place on the screen and a colour are taken and not kept.
     public struct Rect
     {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public Rect(float x, float y, float width, float height) { }
     }
 
     public struct Color
     {
-        public float r, g, b, a;
-        public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-        public static Color red { get { return new Color(1, 0, 0, 1); } }
-        public static Color yellow { get { return new Color(1, 0.92f, 0.016f, 1); } }
+        public static Color red { get { return new Color(); } }
+        public static Color yellow { get { return new Color(); } }
     }
 
     public struct Ray
