@@ -194,7 +194,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         // Not an engine member: the file, which tests point at their own.
-        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "tank-demo", "PlayerPrefs.txt");
+        public static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "tank-demo", "PlayerPrefs.txt");
         private static Dictionary<string, string> values;
         private static string loadedPath;
 
