@@ -204,7 +204,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "SHELL";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -218,7 +218,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "RELOAD";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -232,7 +232,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "HAWKEYE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -246,7 +246,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "ENGINE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -260,7 +260,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "ARMOR";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -274,7 +274,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "FUEL";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -288,7 +288,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "MAGNET";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
@@ -302,7 +302,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeName = "GREASE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
 			curUpgValue = upgradeInfo.GetUpgradeValByKey(upgradeName);
-			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") > upInfo.cost[curUpgValue])
+			if (upInfo.max > curUpgValue && upgradeInfo.GetUpgradeValByKey("GOLD") >= upInfo.cost[curUpgValue])
 			{
 				upgradeInfo.SetUpgradeValByKey("GOLD", upgradeInfo.GetUpgradeValByKey("GOLD") - upInfo.cost[curUpgValue]);
 				curUpgValue++;
