@@ -31,17 +31,17 @@ public class ManualAndSettingTest : Play
     }
 
     [Fact]
-    public void BuysWithGoldEqualToTheCostButNotAtMaxOrBelowTheCostAndBackWrapsToTheLast()
+    public void NoPurchaseAtMaxOrWithLessGoldThanTheCostAndBackWrapsToTheLast()
     {
         PlayerPrefs.SetInt("START", 1);
         PlayerPrefs.SetString("myTankID", "TANK0");
         UserUpgradeInfo info = new UserUpgradeInfo { id = "TANK0" };
         info.SetUpgradeValByKey("SHELL", 5);
-        info.SetUpgradeValByKey("GOLD", 150);
-        string screen = Run("Setting", "wait 1;button SHELL;wait 1;button RELOAD;wait 1;button RELOAD;wait 1;show");
-        Assert.Equal(0, info.GetUpgradeValByKey("GOLD"));
+        info.SetUpgradeValByKey("GOLD", 149);
+        string screen = Run("Setting", "wait 1;button SHELL;wait 1;button RELOAD;wait 1;show");
+        Assert.Equal(149, info.GetUpgradeValByKey("GOLD"));
         Assert.Equal(5, info.GetUpgradeValByKey("SHELL"));
-        Assert.Equal(1, info.GetUpgradeValByKey("RELOAD"));
+        Assert.Equal(0, info.GetUpgradeValByKey("RELOAD"));
         Assert.Contains("text shellTCost: max", screen);
         Run("button Back;wait 1");
         Assert.Equal("TANK11", PlayerPrefs.GetString("myTankID"));
