@@ -47,7 +47,7 @@ public class TKD_ManualDCtl : MonoBehaviour
     public virtual  void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
     {
         string[] paramToken = param.Split(";"[0]);
-        TK_ItemCtl itemGO = null;
+        TK_ItemCtl itemObj = null;
         TK_TankCtl targetTank = null;
 
         PutMsg(Time.time + " Event : " + eid + " from " + tkCtl.tankID);
@@ -81,19 +81,19 @@ public class TKD_ManualDCtl : MonoBehaviour
                     tkCtl.aimTarget = go.transform;
                 break;
             case TK_EVENT.OnDetectItem: // affect to AI but not implemented
-                itemGO = (TK_ItemCtl)go.GetComponent(typeof(TK_ItemCtl));
-                if (itemGO && !itemGO.target)
-                    itemGO.target = tkCtl.transform;
+                itemObj = (TK_ItemCtl)go.GetComponent(typeof(TK_ItemCtl));
+                if (itemObj && !itemObj.target)
+                    itemObj.target = tkCtl.transform;
                 break;
             case TK_EVENT.OnBye:
 
                 if (tkCtl != myTankCtl)
                 {
                     //spawn item
-                    itemGO = (TK_ItemCtl)((GameObject)Instantiate(itemPrefab,
+                    itemObj = (TK_ItemCtl)((GameObject)Instantiate(itemPrefab,
                     new Vector3(tkCtl.transform.position.x, tkCtl.transform.position.y + 3, tkCtl.transform.position.z),
                     tkCtl.transform.rotation)).GetComponent(typeof(TK_ItemCtl));
-                    itemGO.gold = tkCtl.gold;
+                    itemObj.gold = tkCtl.gold;
                 }
                 else
                 {
@@ -195,7 +195,6 @@ public class TKD_ManualDCtl : MonoBehaviour
     public virtual void Update()
     {
 
-        bool tmp = true;
         if (currentCamera.transform.position.y > 12)
             DrawCircle();
         else
@@ -231,7 +230,7 @@ public class TKD_ManualDCtl : MonoBehaviour
         currentCamera.transform.position = camPos;
         currentCamera.transform.LookAt(myTankCtl.gameObject.transform.position + myTankCtl.gameObject.transform.up * 1);
 
-        if (control.fire_Tank == tmp)
+        if (control.fire_Tank)
         {
             myTankCtl.Fire();
             control.fire_Tank = false;
@@ -261,7 +260,7 @@ public class TKD_ManualDCtl : MonoBehaviour
 
 
         //퀘스트 관련 코드 임
-        if (myTankCtl.currentArmor == 0 || quit == tmp)
+        if (myTankCtl.currentArmor == 0 || quit)
         {
             ellipsedTime += Time.deltaTime * 1000;
             while (ellipsedTime >= timeStep)
@@ -326,7 +325,7 @@ public class TKD_ManualDCtl : MonoBehaviour
 
     public virtual  void PutMsg(string msg)
     {
-        string tmp = null;
+        string outputBuffer = null;
         if (msgIdx < msgRingBuffer.Length)
             msgRingBuffer[msgIdx++] = msg;
         else
@@ -345,9 +344,9 @@ public class TKD_ManualDCtl : MonoBehaviour
             {
                 break;
             }
-            tmp = msgRingBuffer[j] + "\n" + tmp;
+            outputBuffer = msgRingBuffer[j] + "\n" + outputBuffer;
         }
-        displayBuffer = tmp;
+        displayBuffer = outputBuffer;
     }
 
 

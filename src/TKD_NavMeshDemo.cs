@@ -24,7 +24,7 @@ public class TKD_NavMeshDemo : MonoBehaviour
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
 		string[] paramToken = param.Split(";"[0] );
-		TK_ItemCtl itemGO = null;
+		TK_ItemCtl itemObj = null;
 		TK_TankCtl targetTank = null;
 		
 		PutMsg ( Time.time + " Event : " + eid + " from " + tkCtl.tankID) ;
@@ -62,9 +62,9 @@ public class TKD_NavMeshDemo : MonoBehaviour
 			}						
 			break;
 		case TK_EVENT.OnDetectItem :
-			itemGO = (TK_ItemCtl)go.GetComponent(typeof(TK_ItemCtl));
-			if (itemGO && !itemGO.target)
-				itemGO.target = tkCtl.transform;
+			itemObj = (TK_ItemCtl)go.GetComponent(typeof(TK_ItemCtl));
+			if (itemObj && !itemObj.target)
+				itemObj.target = tkCtl.transform;
 			break;
 		case TK_EVENT.OnBye :
 			
@@ -72,10 +72,10 @@ public class TKD_NavMeshDemo : MonoBehaviour
 			{
 				//spawn item
 				
-				itemGO = (TK_ItemCtl)((GameObject)Instantiate(itemPrefab,
+				itemObj = (TK_ItemCtl)((GameObject)Instantiate(itemPrefab,
 				                                              new Vector3(tkCtl.transform.position.x, tkCtl.transform.position.y + 3 ,tkCtl.transform.position.z),
 				                                              tkCtl.transform.rotation)).GetComponent(typeof(TK_ItemCtl));
-				itemGO.gold = tkCtl.gold;
+				itemObj.gold = tkCtl.gold;
 				// remove destroyed tank
 				if (tkCtl.transform == myTankCtl.aimTarget) myTankCtl.aimTarget = null;
 			}
@@ -188,13 +188,12 @@ public class TKD_NavMeshDemo : MonoBehaviour
 		DrawCircle( );
 		if (!myTankCtl) return;
 		
-		float oldVal ;
-		oldVal = currentCamera.transform.position.y ;
+		float camHeight = currentCamera.transform.position.y ;
 		//	↓↓ 카메라 세로 위치를 탱크 세로위치로
 		currentCamera.transform.position = myTankCtl.gameObject.transform.position;
 		//	↑↑ 카메라 세로 위치를 탱크 세로위치로
 		Vector3 camPos = currentCamera.transform.position;
-		camPos.y = oldVal ;  
+		camPos.y = camHeight ;  
 		currentCamera.transform.position = camPos;
 		RaycastHit hit = new RaycastHit();
 		Ray ray = new Ray();
@@ -273,8 +272,7 @@ public class TKD_NavMeshDemo : MonoBehaviour
 	public virtual void OnGUI () 
 	{
 		GUI.Label  (new Rect( 120,  50, 240, 50), tankMngObj.ip_I18NObj.GetGlobalString(tmpTankInfoObj.name));		
-		string tmpStr = null;		
-		tmpStr = string.Format (tankMngObj.ip_I18NObj.GetGlobalString ("ST2001")  ,tmpTankInfoObj.maxArmor, 	
+		string outputStr = string.Format (tankMngObj.ip_I18NObj.GetGlobalString ("ST2001")  ,tmpTankInfoObj.maxArmor, 	
 		                        upgradeInfo.GetUpgradeValByKey("ARMOR"),        
 		                        tmpTankInfoObj.maxSpeed, 					
 		                        upgradeInfo.GetUpgradeValByKey("ENGINE") ,//			(current over base -> blue)
@@ -287,7 +285,7 @@ public class TKD_NavMeshDemo : MonoBehaviour
 		                        upgradeInfo.GetUpgradeValByKey("FUEL"),						// percentage (current over base -> blue)
 		                        tmpTankInfoObj.gold    
 		                        );		
-		GUI.Label (new Rect ( 120, 70, 840, 50), tmpStr);
+		GUI.Label (new Rect ( 120, 70, 840, 50), outputStr);
 		
 		float reloadTime = myTankCtl.GetReloadTime();
 
@@ -302,7 +300,7 @@ public class TKD_NavMeshDemo : MonoBehaviour
 	
 	public virtual  void PutMsg( string msg)
 	{
-		string tmp = null;
+		string outputBuffer = null;
 		if (msgIdx < msgRingBuffer.Length)
 			msgRingBuffer[msgIdx++] = msg;
 		else
@@ -320,9 +318,9 @@ public class TKD_NavMeshDemo : MonoBehaviour
 			if ( string.IsNullOrEmpty(msgRingBuffer[j])) {
 				break;
 			}
-			tmp = msgRingBuffer[j]+ "\n"  + tmp;
+			outputBuffer = msgRingBuffer[j]+ "\n"  + outputBuffer;
 		}
-		displayBuffer = tmp;
+		displayBuffer = outputBuffer;
 		
 	}
 	
