@@ -121,13 +121,11 @@ tmpTankInfoObj = tankMngObj.GetTankInfoByID(myTankID);
 upgradeInfo = new UserUpgradeInfo();
 upgradeInfo.LoadUpgradeInfo();
 
-GameObject[] respawnObjs = null;
-respawnObjs = GameObject.FindGameObjectsWithTag("Respawn");
+GameObject[] respawnObjs = GameObject.FindGameObjectsWithTag("Respawn");
 TK_TankCtl tkCtl = null;
-foreach( GameObject ua in respawnObjs) {
-tkCtl = null;
+foreach( GameObject respawnObj in respawnObjs) {
 // Integer Random.Range excludes its upper bound, giving TANK0 to TANK11.
-tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), ua.transform.position, ua.transform.rotation);
+tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), respawnObj.transform.position, respawnObj.transform.rotation);
 tkCtl.autoFireFlag = true;
 tkCtl.CallBackFunction = CallBackFunc;
 }
@@ -186,11 +184,11 @@ DrawCircle();
 
 if ( !myTankCtl ) return;
 
-float orisY = currentCamera.transform.position.y;
+float camHeight = currentCamera.transform.position.y;
 currentCamera.transform.position = myTankCtl.gameObject.transform.position;
 Vector3 camPos = currentCamera.transform.position;
 // Follow the tank in x and z, but keep the height set by zooming.
-camPos.y = orisY;
+camPos.y = camHeight;
 currentCamera.transform.position = camPos;
 
 Ray ray;
@@ -232,8 +230,7 @@ currentCamera.transform.position = camPos;
 public void SafeSpawnCallBack(bool safe, String tankID, String teamID, String tankInfoID, Vector3 pos, Quaternion rot) {
 if ( safe ) {
 Debug.Log("spawn tank on that position. It's safe");
-TK_TankCtl tkCtl = null;
-tkCtl = tankMngObj.SpawnTank(tankID, teamID, tankInfoID, pos, rot);
+TK_TankCtl tkCtl = tankMngObj.SpawnTank(tankID, teamID, tankInfoID, pos, rot);
 tkCtl.autoFireFlag = true;
 tkCtl.CallBackFunction = CallBackFunc;
 myTankCtl.aimTarget = tkCtl.gameObject.transform;
@@ -246,9 +243,8 @@ Debug.Log("Can't spawn that position. It's not safe");
 public void OnGUI () {
 GUI.Label(new Rect(Screen.width/2-100, 10,200,50), tankMngObj.ip_I18NObj.GetLocalString("ST0000"));
 GUI.Label(new Rect(120,50,240,50),tankMngObj.ip_I18NObj.GetGlobalString(tmpTankInfoObj.name)) ;
-String outputStr = null;
 // The ST2001 string must use indices 0 to 11 in this argument order.
-outputStr = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tmpTankInfoObj.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"),
+String outputStr = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tmpTankInfoObj.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"),
 tmpTankInfoObj.maxSpeed, upgradeInfo.GetUpgradeValByKey("ENGINE"), tmpTankInfoObj.reloadTime, upgradeInfo.GetUpgradeValByKey("RELOAD"),
 upgradeInfo.GetUpgradeValByKey("SHELL"), tmpTankInfoObj.shellCapacity, tmpTankInfoObj.resupplyTime, tmpTankInfoObj.maxFuel,
 upgradeInfo.GetUpgradeValByKey("FUEL"),tmpTankInfoObj.gold);

@@ -116,13 +116,11 @@ tmpTankInfoObj = tankMngObj.GetTankInfoByID(myTankID);
 upgradeInfo = new UserUpgradeInfo();
 upgradeInfo.LoadUpgradeInfo();
 
-GameObject[] respawnObjs = null;
-respawnObjs = GameObject.FindGameObjectsWithTag("Respawn");
+GameObject[] respawnObjs = GameObject.FindGameObjectsWithTag("Respawn");
 TK_TankCtl tkCtl = null;
-foreach( GameObject ua in respawnObjs) {
-tkCtl = null;
+foreach( GameObject respawnObj in respawnObjs) {
 // Random.Range(0,12) never returns 12, so ids are TANK0 to TANK11.
-tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), ua.transform.position, ua.transform.rotation);
+tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), respawnObj.transform.position, respawnObj.transform.rotation);
 tkCtl.autoFireFlag = true;
 tkCtl.CallBackFunction = CallBackFunc;
 }
@@ -181,11 +179,11 @@ DrawCircle();
 
 if ( !myTankCtl ) return;
 
-float orisY = currentCamera.transform.position.y;
+float camHeight = currentCamera.transform.position.y;
 currentCamera.transform.position = myTankCtl.gameObject.transform.position;
 Vector3 camPos = currentCamera.transform.position;
 // Only x and z track the tank. The height stays whatever the scroll wheel set.
-camPos.y = orisY;
+camPos.y = camHeight;
 currentCamera.transform.position = camPos;
 
 Ray ray;
@@ -227,8 +225,7 @@ currentCamera.transform.position = camPos;
 public void SafeSpawnCallBack(bool safe, String tankID, String teamID, String tankInfoID, Vector3 pos, Quaternion rot) {
 if ( safe ) {
 Debug.Log("spawn tank on that position. It's safe");
-TK_TankCtl tkCtl = null;
-tkCtl = tankMngObj.SpawnTank(tankID, teamID, tankInfoID, pos, rot);
+TK_TankCtl tkCtl = tankMngObj.SpawnTank(tankID, teamID, tankInfoID, pos, rot);
 tkCtl.autoFireFlag = true;
 tkCtl.CallBackFunction = CallBackFunc;
 myTankCtl.aimTarget = tkCtl.gameObject.transform;
@@ -240,9 +237,8 @@ Debug.Log("Can't spawn that position. It's not safe");
 
 public void OnGUI () {
 GUI.Label(new Rect(120,50,240,50),tankMngObj.ip_I18NObj.GetGlobalString(tmpTankInfoObj.name)) ;
-String outputStr = null;
 // The ST2001 format must reference indices 0 to 11 in the order given.
-outputStr = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tmpTankInfoObj.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"),
+String outputStr = String.Format(tankMngObj.ip_I18NObj.GetGlobalString("ST2001"), tmpTankInfoObj.maxArmor, upgradeInfo.GetUpgradeValByKey("ARMOR"),
 tmpTankInfoObj.maxSpeed, upgradeInfo.GetUpgradeValByKey("ENGINE"), tmpTankInfoObj.reloadTime, upgradeInfo.GetUpgradeValByKey("RELOAD"),
 upgradeInfo.GetUpgradeValByKey("SHELL"), tmpTankInfoObj.shellCapacity, tmpTankInfoObj.resupplyTime, tmpTankInfoObj.maxFuel,
 upgradeInfo.GetUpgradeValByKey("FUEL"),tmpTankInfoObj.gold);
