@@ -70,9 +70,6 @@ public class TKD_SettingCtl : MonoBehaviour
 
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
-		string[] strArr = param.Split(';');
-		TK_ItemCtl itemCtl = null;
-		TK_TankCtl tankCtl = null;
 	}
 
 	public virtual void Start()
@@ -109,13 +106,12 @@ public class TKD_SettingCtl : MonoBehaviour
 
 	public virtual void SpawnTank()
 	{
-		if ((bool)myTankCtl)
+		if (myTankCtl)
 		{
 			DestroyImmediate(myTankCtl.gameObject);
 		}
 		myTankID = tankIDarr[myTankIdx].ToString();
 		PlayerPrefs.SetString("myTankID", myTankID);
-		TankInfo tInfo = tankMngObj.GetTankInfoByID(myTankID);
 		myTankCtl = tankMngObj.SpawnTank("DemoTank", "Demo", tankIDarr[myTankIdx].ToString(), new Vector3(0f, 0f, 0f), Quaternion.AngleAxis(230f, Vector3.up));
 		myTankCtl.CallBackFunction = CallBackFunc;
 		myTankCtl.reloadTime = 1;
@@ -169,13 +165,12 @@ public class TKD_SettingCtl : MonoBehaviour
 
 	public virtual void GUI_Update()
 	{
-		bool scr = true;
 		TankInfo tInfo = tankMngObj.GetTankInfoByID(myTankID);
 		UpgradeInfo upInfo = null;
 		int curUpgValue = 0;
 		string upgradeName = null;
 		upgradeInfo.id = myTankID;
-		if (screen3.next_Tank == scr)
+		if (screen3.next_Tank)
 		{
 			myTankIdx++;
 			if (myTankIdx > tankIDarr.length - 1)
@@ -187,7 +182,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeInfo.LoadUpgradeInfo();
 			screen3.next_Tank = false;
 		}
-		else if (screen3.back_Tank == scr)
+		else if (screen3.back_Tank)
 		{
 			myTankIdx--;
 			if (0 > myTankIdx)
@@ -199,7 +194,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			upgradeInfo.LoadUpgradeInfo();
 			screen3.back_Tank = false;
 		}
-		else if (screen3.shell_Tank == scr)
+		else if (screen3.shell_Tank)
 		{
 			upgradeName = "SHELL";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -213,7 +208,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.shell_Tank = false;
 		}
-		else if (screen3.reload_Tank == scr)
+		else if (screen3.reload_Tank)
 		{
 			upgradeName = "RELOAD";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -227,7 +222,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.reload_Tank = false;
 		}
-		else if (screen3.hawk_Tank == scr)
+		else if (screen3.hawk_Tank)
 		{
 			upgradeName = "HAWKEYE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -241,7 +236,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.hawk_Tank = false;
 		}
-		else if (screen3.speed_Tank == scr)
+		else if (screen3.speed_Tank)
 		{
 			upgradeName = "ENGINE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -255,7 +250,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.speed_Tank = false;
 		}
-		else if (screen3.armor_Tank == scr)
+		else if (screen3.armor_Tank)
 		{
 			upgradeName = "ARMOR";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -269,7 +264,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.armor_Tank = false;
 		}
-		else if (screen3.fuel_Tank == scr)
+		else if (screen3.fuel_Tank)
 		{
 			upgradeName = "FUEL";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -283,7 +278,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.fuel_Tank = false;
 		}
-		else if (screen3.magnet_Tank == scr)
+		else if (screen3.magnet_Tank)
 		{
 			upgradeName = "MAGNET";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);
@@ -297,7 +292,7 @@ public class TKD_SettingCtl : MonoBehaviour
 			}
 			screen3.magnet_Tank = false;
 		}
-		else if (screen3.grease_Tank == scr)
+		else if (screen3.grease_Tank)
 		{
 			upgradeName = "GREASE";
 			upInfo = tankMngObj.GetUpgradeInfoByID(upgradeName);

@@ -10,9 +10,6 @@ public class TKD_Tutorial_2 : MonoBehaviour
 
 	public virtual void CallBackFunc(TK_EVENT eid, TK_TankCtl tkCtl, GameObject go, string param)
 	{
-		string[] strArr = param.Split(';');
-		TK_ItemCtl itemCtl = null;
-		TK_TankCtl tankCtl = null;
 		switch (eid)
 		{
 		case TK_EVENT.OnHello:
@@ -111,8 +108,7 @@ public class TKD_Tutorial_2 : MonoBehaviour
 			ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 			if (Physics.Raycast(ray, out hit))
 			{
-				TK_TankCtl newTank = null;
-				newTank = tankMngObj.SpawnTank("EnemyTank", "Enemy", Boo.Lang.Runtime.RuntimeServices.op_Addition("TANK", UnityEngine.Random.Range(0, 12)), hit.point, Quaternion.identity);
+				TK_TankCtl newTank = tankMngObj.SpawnTank("EnemyTank", "Enemy", Boo.Lang.Runtime.RuntimeServices.op_Addition("TANK", UnityEngine.Random.Range(0, 12)), hit.point, Quaternion.identity);
 				newTank.CallBackFunction = CallBackFunc;
 				newTank.autoFireFlag = true;
 			}
