@@ -21,7 +21,7 @@ public class TK_ShellCtl : MonoBehaviour
 			TK_TankCtl tkCtl = hit.collider.GetComponent<TK_TankCtl>();
 			if (tkCtl != owner)
 			{
-				if ((bool)tkCtl)
+				if (tkCtl)
 				{
 					tkCtl.Hit(owner, owner.shellDamage);
 				}

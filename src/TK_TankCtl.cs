@@ -136,7 +136,7 @@ public class TK_TankCtl : MonoBehaviour
 
 	public virtual void OnDestroy()
 	{
-		if ((bool)flowTextObj)
+		if (flowTextObj)
 		{
 			Destroy(flowTextObj);
 		}
@@ -271,7 +271,7 @@ public class TK_TankCtl : MonoBehaviour
 		gear = 0;
 		moving = false;
 		NavMeshAgent agent = GetComponent<NavMeshAgent>();
-		if ((bool)agent)
+		if (agent)
 		{
 			agent.SetDestination(transform.position);
 		}
@@ -340,7 +340,7 @@ public class TK_TankCtl : MonoBehaviour
 	private void Aim()
 	{
 		Vector3 point;
-		if (autoFireFlag && (bool)aimTarget)
+		if (autoFireFlag && aimTarget)
 		{
 			point = aimTarget.position;
 		}
@@ -355,7 +355,7 @@ public class TK_TankCtl : MonoBehaviour
 		Vector3 to = point - turret.position;
 		float delta = Mathf.DeltaAngle(turret.eulerAngles.y, Mathf.Atan2(to.x, to.z) * Mathf.Rad2Deg);
 		TurnTurret(Mathf.Clamp(delta / (turretSpeed * Time.deltaTime), -1f, 1f));
-		if (autoFireFlag && (bool)aimTarget && Mathf.Abs(delta) < 2f)
+		if (autoFireFlag && aimTarget && Mathf.Abs(delta) < 2f)
 		{
 			Fire();
 		}

@@ -69,7 +69,7 @@ public class AutoDriveTest : Play
             dynamic ctl = new GameObject(type.Name).AddComponent(type);
             ctl.msgRingBuffer = new string[20];
             for (int i = 1; i <= 22; i++) ctl.PutMsg("m" + i);
-            Assert.Equal(string.Concat(Enumerable.Range(9, 14).Select(i => "m" + i + "\n")), (string)ctl.displayBuffer);
+            Assert.Equal(string.Concat(Enumerable.Range(9, 14).Select(i => "m" + i + "\n")), ctl.displayBuffer);
         }
     }
 }
