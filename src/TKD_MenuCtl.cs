@@ -6,43 +6,43 @@ public class TKD_MenuCtl : MonoBehaviour
 {
 	public virtual void OnGUI () 
 	{
-		int BtnLeftX 	= 50 ;
+		int BtnTopY 	= 50 ;
 		
 		//Test1 Load SimpleDemo
-		if (GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 100, 200, 50), "Simple Demo")	) 
+		if (GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 100, 200, 50), "Simple Demo")	) 
 		{
 			Application.LoadLevel("SimpleDemo");
 		}	
 		
-		if (GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 160, 200, 50), "Auto Dirve")	) 
+		if (GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 160, 200, 50), "Auto Dirve")	) 
 		{
 			Application.LoadLevel("AutoDDemo");
 		}	
 		
 			
-		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 220, 200, 50), "Manual Drive") ) 
+		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 220, 200, 50), "Manual Drive") ) 
 		{
 			Application.LoadLevel("ManualDDemo");
 		}	
 		
 			
-		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 280, 200, 50), "Upgrade & Setting")) 
+		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 280, 200, 50), "Upgrade & Setting")) 
 		{
 			Application.LoadLevel("Setting");
 		}	
 		
 		
-		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 340, 200, 50), "Bypass Demo")) 
+		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 340, 200, 50), "Bypass Demo")) 
 		{
 			Application.LoadLevel("BypassGuideDemo");
 		}	
 		
-		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 400, 200, 50), "Waypoint Demo")) 
+		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 400, 200, 50), "Waypoint Demo")) 
 		{
 			Application.LoadLevel("WaypointGuideDemo");
 		}	
 		
-		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnLeftX + 460, 200, 50), "NavMesh Demo")) 
+		if ( GUI.Button (new Rect( Screen.width/2 -100, BtnTopY + 460, 200, 50), "NavMesh Demo")) 
 		{
 			Application.LoadLevel("NavMeshDemo");
 		}			
