@@ -117,10 +117,9 @@ upgradeInfo = new UserUpgradeInfo();
 upgradeInfo.LoadUpgradeInfo();
 
 GameObject[] respawnObjs = GameObject.FindGameObjectsWithTag("Respawn");
-TK_TankCtl tkCtl = null;
 foreach( GameObject respawnObj in respawnObjs) {
 // Random.Range(0,12) never returns 12, so ids are TANK0 to TANK11.
-tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), respawnObj.transform.position, respawnObj.transform.rotation);
+TK_TankCtl tkCtl = tankMngObj.SpawnTank("EnemyTank", "Enemy", "TANK"+UnityEngine.Random.Range(0,12), respawnObj.transform.position, respawnObj.transform.rotation);
 tkCtl.autoFireFlag = true;
 tkCtl.CallBackFunction = CallBackFunc;
 }
